@@ -1,0 +1,4 @@
+namespace NordaRa.Interfaces.ViewModels
+{
+    public delegate void ProcessInformer();
+}

@@ -1,0 +1,9 @@
+namespace NordaRa.Interfaces.Views
+{
+    public interface IBrowseServers
+    {
+        string ShowBrowseServers();
+        void HideDailog();
+        void ProcessCompleted();
+    }
+}

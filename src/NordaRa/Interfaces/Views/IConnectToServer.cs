@@ -1,0 +1,10 @@
+namespace NordaRa.Interfaces.Views
+{
+    public interface IConnectToServer
+    {
+        void ShowWindow();
+        void HideWindow();
+        void CloseWindow();
+        bool IsConnectToServerLaunched { get; }
+    }
+}

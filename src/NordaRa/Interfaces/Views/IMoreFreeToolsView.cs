@@ -1,0 +1,7 @@
+namespace NordaRa.Interfaces.Views
+{
+    public interface IMoreFreeToolsView : INotifyReloadPage
+    {
+        bool MakeVisible { get; set; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace NordaRa.Interfaces.Views
+{
+    public interface INotifyReloadPage
+    {
+        void ReloadPage();
+    }
+}

@@ -1,0 +1,10 @@
+namespace NordaRa.Models
+{
+    public enum AuthenticationType
+    {
+        None = 0,
+        Windows = 1,
+        SQLServer = 2
+
+    }
+}
