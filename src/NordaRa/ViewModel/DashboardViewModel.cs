@@ -16,7 +16,6 @@ using NordaRa.Interfaces.Models;
 using NordaRa.Interfaces.ViewModels;
 using NordaRa.Interfaces.Views;
 using NordaRa.Models;
-using NordaRa.Properties;
 using TracerX;
 
 namespace NordaRa.ViewModels
@@ -124,7 +123,7 @@ namespace NordaRa.ViewModels
 
         #endregion
 
-        private ObservableCollection<DataProfilerResult> dataProfilerResults;
+        private ObservableCollection<DataProfilerProperties> dataProfilerResults;
         private IDashboardView _dashboardView;
         private Thread _task;
         private string _statusText;

@@ -110,7 +110,7 @@ namespace NordaRa.Models
                     hostInformation.ConnectionParameters.Password = password.ConvertToSecureString();
                     hostInformation.ConnectionParameters.UserName = userName;
                     hostInformation.ConnectionParameters.AuthType = authType;
-                    hostInformation.Status = bReturn ? ConnectionStatus.Connected : ConnectionStatus.Disconnected;
+                    hostInformation.Status = bReturn ? ConnectionStatus.Connected : ConnectionStatus.Failed;
                     OnConnetionComplete(hostInformation);
                 }
             }
@@ -216,7 +216,7 @@ namespace NordaRa.Models
                     }
                     hostInformation.ConnectionParameters.ServerName = hostName;
                     hostInformation.ConnectionParameters.AuthType = authType;
-                    hostInformation.Status = bReturn ? ConnectionStatus.Connected : ConnectionStatus.Disconnected;
+                    hostInformation.Status = bReturn ? ConnectionStatus.Connected : ConnectionStatus.Failed;
                     OnConnetionComplete(hostInformation);
                 }
             }

@@ -4,7 +4,6 @@ namespace NordaRa
     using System.Collections;
     using System.Collections.Generic;
     using System.Collections.ObjectModel;
-    using NordaRa.Features.ProfileTable;
     using NordaRa.Helper;
     using NordaRa.Interfaces.ViewModels;
     using NordaRa.Interfaces.Views;
