@@ -93,6 +93,11 @@ namespace NordaRa.Views
             }));
         }
 
+        private void btn_CloseProfileThreshold_Click(object sender, RoutedEventArgs e)
+        {
+            this.HideDailog();
+        }
+
         private void SelectServerInstance_PreviewKeyDown(object sender, KeyEventArgs e)
         {
             if (e.Key == Key.Return)
