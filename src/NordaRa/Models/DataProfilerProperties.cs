@@ -10,6 +10,9 @@ namespace NordaRa.Models
         public string ColumnName { get; set; }
         public string DataType { get; set; }
         public string Length { get; set; }
+        public string IsNullable { get; set; }
+        public string MinValue { get; set; }
+        public string MaxValue { get; set; }
         public string MinLength { get; set; }
         public string MaxLength { get; set; }
         public string AvgLength { get; set; }

@@ -534,6 +534,9 @@ namespace NordaRa.Models
             dataProperties.ColumnName = dr["COLUMN_NAME"].ToString();
 
             dataProperties.DataType = dr["datatype"].ToString();
+            dataProperties.IsNullable = dr["IS_NULLABLE"].ToString();
+            dataProperties.MinValue = dr["MinData"].ToString();
+            dataProperties.MaxValue = dr["MaxData"].ToString();
             if ("0" == dr["columndataLength"].ToString() || string.IsNullOrEmpty(dr["columndataLength"].ToString()))
             {
                 dataProperties.Length = "";
