@@ -50,7 +50,6 @@ namespace NordaRa
             MelretroAppContainer.RegisterType<IMelretroMessageBox, MelretroMessageBox>();
             MelretroAppContainer.RegisterType<IMelretroMessageBoxViewModel, MelretroMessageBoxViewModel>();
             MelretroAppContainer.RegisterType<IMainWindowViewModel, MainWindowViewModel>();
-            _log.Info("SQL Data Profiler started");
 
             IMainWindowView mainWindow = new Views.MainWindow();
             mainWindow.ShowWindow();
@@ -60,7 +59,6 @@ namespace NordaRa
         {
             SaveHostInformation(MelretroAppContainer.ResolveInstance<HostInformation>());
             _container.Dispose();
-            _log.Info("SQL Data Profiler exited");
         }
 
         private void Application_DispatcherUnhandledException(object sender, DispatcherUnhandledExceptionEventArgs e)

@@ -8,7 +8,6 @@ SET NOCOUNT ON;
 
 DECLARE @TableSchema sysname = __TABLE_SCHEMA__;
 DECLARE @TableName sysname = __TABLE_NAME__;
-DECLARE @ColumnList nvarchar(max) = __ColumnListIN__;
 DECLARE @TextCol bit = __TextCol__;
 DECLARE @NumCol bit = __NumCol__;
 DECLARE @DateCol bit = __DateCol__;
@@ -31,7 +30,7 @@ VALUES ('char', __CharValue__), ('varchar', __VarcharValue__), ('nchar', __Nchar
     ('datetime', __DateTimeValue__), ('datetime2', __DateTime2Value__), ('smalldatetime', __SmallDateTimeValue__),
     ('date', __DateValue__);
 
--- The profiled columns: those of the data-type groups switched on ('' lists all columns).
+-- The profiled columns: those of the data-type groups switched on.
 CREATE TABLE #Columns (
     ORDINAL_POSITION int NOT NULL PRIMARY KEY,
     COLUMN_NAME sysname NOT NULL,
@@ -57,11 +56,10 @@ FROM (
     FROM INFORMATION_SCHEMA.COLUMNS
     WHERE TABLE_SCHEMA = @TableSchema
         AND TABLE_NAME = @TableName) AS c
-WHERE ((c.TypeGroup = 'text' AND @TextCol = 1)
-        OR (c.TypeGroup = 'numeric' AND @NumCol = 1)
-        OR (c.TypeGroup = 'date' AND @DateCol = 1)
-        OR (c.TypeGroup = 'lob' AND @LobCol = 1))
-    AND (@ColumnList = N'' OR CHARINDEX(N',' + c.COLUMN_NAME + N',', N',' + @ColumnList + N',') > 0);
+WHERE (c.TypeGroup = 'text' AND @TextCol = 1)
+    OR (c.TypeGroup = 'numeric' AND @NumCol = 1)
+    OR (c.TypeGroup = 'date' AND @DateCol = 1)
+    OR (c.TypeGroup = 'lob' AND @LobCol = 1);
 
 -- N, the table's row count.
 DECLARE @QuotedTable nvarchar(517) = QUOTENAME(@TableSchema) + N'.' + QUOTENAME(@TableName);
@@ -237,7 +235,3 @@ SELECT d.DomainName, d.DomainElement, d.DomainCounter, CAST(d.DomainCounter * 10
 FROM #Distribution AS d
 WHERE d.IsLob = 1
 ORDER BY d.ORDINAL_POSITION, d.DomainCounter DESC;
-
-DROP TABLE #Distribution;
-DROP TABLE #Profile;
-DROP TABLE #Columns;

@@ -23,7 +23,6 @@ namespace NordaRa.Views
         {
             _pageKey = pageKey;
             Content = _browser;
-            Visibility = Visibility.Collapsed;
         }
 
         /// <summary>
