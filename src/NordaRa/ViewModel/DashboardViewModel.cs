@@ -1042,7 +1042,7 @@ namespace NordaRa.ViewModels
             ServerConnectionStatus = connectionStatus.Status == ConnectionStatus.Connected ? "Connected to the instance " + connectionStatus.ConnectionParameters.ServerName + "." : _connectionFailed;
             if (connectionStatus.Status == ConnectionStatus.Connected)
             {
-                _serverName = connectionStatus.ConnectionParameters.ServerName;
+                ServerName = connectionStatus.ConnectionParameters.ServerName;
                 _hostInformation = connectionStatus;
                 if (!_hostInformation.ConnectedServers.Any(x => x.ToUpper() == connectionStatus.ConnectionParameters.ServerName.ToUpper()))
                 {
