@@ -6,8 +6,8 @@
 -- are not large objects; the value distribution of the large objects.
 SET NOCOUNT ON;
 
-DECLARE @TableSchema sysname = __TABLE_SCHEMA__;
-DECLARE @TableName sysname = __TABLE_NAME__;
+DECLARE @TableSchema sysname = N__TABLE_SCHEMA__;
+DECLARE @TableName sysname = N__TABLE_NAME__;
 DECLARE @TextCol bit = __TextCol__;
 DECLARE @NumCol bit = __NumCol__;
 DECLARE @DateCol bit = __DateCol__;

@@ -3,8 +3,8 @@
 -- a quoted, escaped string for the schema and table, 0 or 1 for each data-type group's switch.
 SET NOCOUNT ON;
 
-DECLARE @TableSchema sysname = __tableSchema__;
-DECLARE @TableName sysname = __tableName__;
+DECLARE @TableSchema sysname = N__tableSchema__;
+DECLARE @TableName sysname = N__tableName__;
 DECLARE @TextCol bit = __chkText__;
 DECLARE @DateCol bit = __chkDate__;
 DECLARE @NumCol bit = __chkNumeric__;

@@ -4,9 +4,9 @@
 -- gives them; last_user_update; modify_date.
 SET NOCOUNT ON;
 
-DECLARE @TableSchema sysname = __tableSchema__;
-DECLARE @TableName sysname = __tableName__;
-DECLARE @DataBase sysname = __dataBase__;
+DECLARE @TableSchema sysname = N__tableSchema__;
+DECLARE @TableName sysname = N__tableName__;
+DECLARE @DataBase sysname = N__dataBase__;
 DECLARE @QuotedTable nvarchar(517) = QUOTENAME(@TableSchema) + N'.' + QUOTENAME(@TableName);
 DECLARE @ObjectId int = OBJECT_ID(@QuotedTable);
 
