@@ -165,9 +165,11 @@ BEGIN
 
     IF @AdvancedAnalysis = 1
     BEGIN
-        -- The 50 most frequent values; bytes are cast to varchar, which DashboardModel turns back into hex.
+        -- The 50 most frequent values; binary and varbinary are cast to varchar, which DashboardModel
+        -- turns back into hex; image, which it passes through, is given as hex text (0x...) here.
         SET @Element = CASE
-            WHEN @DataType IN ('binary', 'varbinary', 'image') THEN N'CAST(DomainValue AS varchar(max))'
+            WHEN @DataType IN ('binary', 'varbinary') THEN N'CAST(DomainValue AS varchar(max))'
+            WHEN @DataType = 'image' THEN N'CONVERT(varchar(max), DomainValue, 1)'
             WHEN @DataType IN ('float', 'real') THEN N'CONVERT(nvarchar(max), DomainValue, 2)'
             WHEN @DataType IN ('datetime', 'smalldatetime') THEN N'CONVERT(nvarchar(max), DomainValue, 121)'
             ELSE N'CONVERT(nvarchar(max), DomainValue)' END;
