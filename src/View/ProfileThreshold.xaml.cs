@@ -338,8 +338,8 @@ namespace NordaRa.Views
                 }
                 else
                 {
-                    int value = int.Parse(txtValue.Trim());
-                    if (value > int.Parse("100"))
+                    int value;
+                    if (!int.TryParse(txtValue.Trim(), out value) || value > int.Parse("100"))
                     {
                         flag = false;
                     }
@@ -503,7 +503,7 @@ namespace NordaRa.Views
             }
             else
             {
-                if (distinctValueLimit.Contains(" "))
+                if (distinctValueLimit.Contains(" ") || !int.TryParse(distinctValueLimit, out _))
                 {
                     setTextBorderColor(false, txt_distinctValueLimit);
                     checkFlag = false;
@@ -521,7 +521,7 @@ namespace NordaRa.Views
             }
             else
             {
-                if (int.Parse(nullValueLimit.Trim()) > int.Parse("100"))
+                if (!checkTextBoxPercentageValues(nullValueLimit))
                 {
                     setTextBorderColor(false, txt_nullValueLimit);
                     checkFlag = false;
@@ -538,7 +538,7 @@ namespace NordaRa.Views
             }
             else
             {
-                if (int.Parse(varianceDatatype.Trim()) > int.Parse("100"))
+                if (!checkTextBoxPercentageValues(varianceDatatype))
                 {
                     setTextBorderColor(false, txt_varianceDatatype);
                     checkFlag = false;
@@ -555,7 +555,7 @@ namespace NordaRa.Views
             }
             else
             {
-                if (int.Parse(thresholdAnomaly.Trim()) > int.Parse("100"))
+                if (!checkTextBoxPercentageValues(thresholdAnomaly))
                 {
                     setTextBorderColor(false, txt_thresholdAnomaly);
                     checkFlag = false;
