@@ -1,8 +1,11 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Text.RegularExpressions;
+using Microsoft.CodeAnalysis.CSharp.Syntax;
 using Microsoft.SqlServer.TransactSql.ScriptDom;
 using Xunit;
 
@@ -54,6 +57,36 @@ namespace SQLDataProfiler.Tests
             Assert.Equal("COLUMN_NAME", columnRow[2]);
             Assert.Equal("columndataLength", columnRow[4]);
             Assert.Equal("datatype", columnRow[5]);
+        }
+
+        [Fact]
+        public void DataProfiling_ParsesOnceFilledWithFractionalThresholdsUnderACommaDecimalCulture()
+        {
+            MethodDeclarationSyntax fetchColumnProfile = ExtractedMembers.Method("DashboardModel.cs.txt", "FetchColumnProfile");
+            string fills = string.Concat(fetchColumnProfile.DescendantNodes().OfType<ExpressionStatementSyntax>()
+                .Where(statement => statement.ToString().StartsWith("readSelectContent = readSelectContent.Replace("))
+                .Select(statement => statement.ToFullString()));
+            Type extracted = ExtractedMembers.Compile(
+                ExtractedMembers.Method("DashboardModel.cs.txt", "EscapeLiteral").ToFullString(),
+                "public static string Fill(string readSelectContent, " + fetchColumnProfile.ParameterList.Parameters.ToFullString() + ") {"
+                    + fills + " return readSelectContent; }");
+            ParameterInfo[] parameters = extracted.GetMethod("Fill").GetParameters();
+            object[] arguments = parameters.Select(parameter => parameter.ParameterType == typeof(string) ? "Order's"
+                : parameter.ParameterType == typeof(decimal) ? 12.5m : Activator.CreateInstance(parameter.ParameterType)).ToArray();
+            arguments[0] = File.ReadAllText(Path.Combine(Folder, "DataProfiling.sql"));
+
+            CultureInfo culture = CultureInfo.CurrentCulture;
+            CultureInfo commaDecimal = (CultureInfo)CultureInfo.InvariantCulture.Clone();
+            commaDecimal.NumberFormat.NumberDecimalSeparator = ",";
+            CultureInfo.CurrentCulture = commaDecimal;
+            try
+            {
+                Parse((string)ExtractedMembers.Call(extracted, "Fill", arguments));
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
+            }
         }
 
         /// <summary>
