@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Data;
 using System.Data.SqlClient;
 using System.Globalization;
+using System.Numerics;
 using System.Text;
 using System.Collections.ObjectModel;
 using NordaRa.Helper;
@@ -698,7 +699,8 @@ namespace NordaRa.Models
         }
 
         /// <summary>
-        /// Formats the integer part of a number with thousand separators
+        /// Formats the integer part of a number with thousand separators; a number whose integer
+        /// part is not plain digits (a float in exponent form) is returned as it is
         /// </summary>
         /// <param name="value"></param>
         /// <returns></returns>
@@ -722,7 +724,13 @@ namespace NordaRa.Models
             {
                 thousandPart = value;
             }
-            string decimalNum = String.Format("{0:n0}", long.Parse(thousandPart));
+            string sign = thousandPart.StartsWith("-", StringComparison.Ordinal) ? "-" : string.Empty;
+            BigInteger integerPart;
+            if (!BigInteger.TryParse(thousandPart.Substring(sign.Length), NumberStyles.None, CultureInfo.InvariantCulture, out integerPart))
+            {
+                return value;
+            }
+            string decimalNum = sign + String.Format("{0:n0}", integerPart);
             interPart = string.IsNullOrEmpty(decPoint) ? decimalNum : decimalNum + "." + decPoint;
             return interPart;
         }
@@ -850,7 +858,7 @@ namespace NordaRa.Models
 
                         if (null != countOfRows)
                         {
-                            returnValue = countOfRows.ToString();
+                            returnValue = Convert.ToString(countOfRows, CultureInfo.InvariantCulture);
                         }
                     }
                     catch (Exception)
