@@ -198,8 +198,8 @@ namespace NordaRa.Models
                             }
                         }
                     });
-                    //Wait for the connect task to complete
-                        task.Wait();
+                    //Wait for the connect task to complete, or for the user to cancel it
+                        task.Wait(_ctsConnect.Token);
                 }
 
 
