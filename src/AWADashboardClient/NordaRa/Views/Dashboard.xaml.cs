@@ -387,6 +387,7 @@ namespace NordaRa
             this.ConnectButton.Content = "Connect";
             this.ConnectButton.ToolTip = "Connect to the selected instance of SQL Server.";
             this.ConnectButton.Click -= this.Disconnect_Click;
+            this.ConnectButton.Click -= this.Connect_Click;
             this.ConnectButton.Click += this.Connect_Click;
             this.ConnectButton.IsEnabled = true;
             this.DatabaseList.IsEnabled = false;
@@ -408,6 +409,7 @@ namespace NordaRa
             this.ConnectButton.Content = "Disconnect";
             this.ConnectButton.ToolTip = "Disconnect from the currently connected instance of SQL Server.";
             this.ConnectButton.Click -= this.Connect_Click;
+            this.ConnectButton.Click -= this.Disconnect_Click;
             this.ConnectButton.Click += this.Disconnect_Click;
             ConnectButton.IsEnabled = true;
 
