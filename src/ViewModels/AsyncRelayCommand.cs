@@ -28,7 +28,6 @@ namespace NordaRa.ViewModels
             // Setup the worker thread.
             _worker.DoWork += (s, e) => 
             {
-                CommandManager.InvalidateRequerySuggested();
                 action(e.Argument);
             };
 
@@ -89,6 +88,7 @@ namespace NordaRa.ViewModels
         public void Execute(object parameter)
         {
             _worker.RunWorkerAsync(parameter);
+            CommandManager.InvalidateRequerySuggested();
         }
         #endregion
     }

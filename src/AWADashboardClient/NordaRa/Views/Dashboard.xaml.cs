@@ -507,7 +507,7 @@ namespace NordaRa
             {
                 ResetProfileGrid();
                 ((IDashboardViewModel)this.DataContext).SelectedTableWithSchema = TableList.SelectedItem.ToString();
-                string[] tableNames = ((IDashboardViewModel)this.DataContext).SelectedTableWithSchema.Split('.');
+                string[] tableNames = ((IDashboardViewModel)this.DataContext).SelectedTableWithSchema.Split(new[] { '.' }, 2);
 
                 ((IDashboardViewModel)this.DataContext).TableSchema = tableNames[0].ToString();
                 ((IDashboardViewModel)this.DataContext).SelectedTable = tableNames[1].ToString();
@@ -931,7 +931,7 @@ namespace NordaRa
             string is_lobs = ((DashboardViewModel)this.DataContext).IncludeLargeObjects ? "on" : "off";
             string is_profile_col_val_dist = ((DashboardViewModel)this.DataContext).IncludeProfileColumnValueDistribution ? "on" : "off";
 
-            string profile_export_path = Environment.GetFolderPath(System.Environment.SpecialFolder.Desktop) + "\\MELRETRO SQL Data Profiler " + DateTime.Now.ToString("yyyy-MM-dd hh-mm-ss") + ".txt";
+            string profile_export_path = Environment.GetFolderPath(System.Environment.SpecialFolder.Desktop) + "\\MELRETRO SQL Data Profiler " + DateTime.Now.ToString("yyyy-MM-dd HH-mm-ss") + ".txt";
             TextWriter tw = new StreamWriter(profile_export_path);
 
             tw.Write("Profiling Thresholds");
