@@ -32,7 +32,7 @@ namespace SQLDataProfiler.Tests
         /// </summary>
         public static Type Compile(params string[] members)
         {
-            string source = "using System; using System.Globalization; using System.Numerics; using System.Text;"
+            string source = "using System; using System.Globalization; using System.Numerics;"
                 + " namespace NordaRa.Models { public class Extracted { " + string.Concat(members) + " } }";
             CSharpCompilation compilation = CSharpCompilation.Create("Extracted",
                 new[] { CSharpSyntaxTree.ParseText(source), CSharpSyntaxTree.ParseText(File.ReadAllText(Path.Combine(Folder, "ProfilingStatus.cs.txt"))) },
