@@ -138,7 +138,7 @@ namespace NordaRa
                         TableProfileDataGrid.IsEnabled = false;
                         ColumnComment.IsEnabled = false;
                         ColumnDistributionDataGrid.IsEnabled = false;
-                        queystoredatagrid.IsEnabled = false;
+                        ColumnProfileDataGrid.IsEnabled = false;
                         ResetProfilingGrid();
                         if ("Disconnected" == data)
                         {
@@ -165,7 +165,7 @@ namespace NordaRa
                         TableProfileDataGrid.IsEnabled = true;
                         ColumnComment.IsEnabled = true;
                         ColumnDistributionDataGrid.IsEnabled = true;
-                        queystoredatagrid.IsEnabled = true;
+                        ColumnProfileDataGrid.IsEnabled = true;
                     }
 
                 }));
@@ -215,7 +215,7 @@ namespace NordaRa
                             ProfileButton.Cursor = System.Windows.Input.Cursors.Wait;
                             this.Cursor = System.Windows.Input.Cursors.Wait;
                             Mouse.OverrideCursor = System.Windows.Input.Cursors.Wait;
-                            queystoredatagrid.ItemsSource = null;
+                            ColumnProfileDataGrid.ItemsSource = null;
                             ColumnComment.Text = string.Empty;
                             ColumnDistributionDataGrid.ItemsSource = null;
                         }));
@@ -348,11 +348,11 @@ namespace NordaRa
         }
 
         /// <summary>
-        /// Handles the LoadingRow event of the queystoredatagrid control.
+        /// Handles the LoadingRow event of the ColumnProfileDataGrid control.
         /// </summary>
         /// <param name="sender">The sender.</param>
         /// <param name="e">The <see cref="DataGridRowEventArgs"/> instance containing the event data.</param>
-        private void queystoredatagrid_LoadingRow(object sender, DataGridRowEventArgs e)
+        private void ColumnProfileDataGrid_LoadingRow(object sender, DataGridRowEventArgs e)
         {
             IDashboardViewModel viewModel = MelretroAppContainer.ResolveInstance<IDashboardViewModel>();
             this.rowcount++;
@@ -435,7 +435,7 @@ namespace NordaRa
 
                 this.DatabaseList.ItemsSource = collectionList;
                 this.DatabaseList.SelectedIndex = 0;
-                this.queystoredatagrid.ItemsSource = null;
+                this.ColumnProfileDataGrid.ItemsSource = null;
             }
         }
 
@@ -469,7 +469,7 @@ namespace NordaRa
         /// </summary>
         private void ResetProfileGrid()
         {
-            queystoredatagrid.ItemsSource = null;
+            ColumnProfileDataGrid.ItemsSource = null;
             TableProfileDataGrid.ItemsSource = null;
             ColumnComment.Text = string.Empty;
             ColumnDistributionDataGrid.ItemsSource = null;
@@ -561,7 +561,7 @@ namespace NordaRa
                 ((IDashboardViewModel)this.DataContext).SelectedDataBase = string.Empty;
                 TableList.IsEnabled = false;
                 TableList.SelectedIndex = 0;
-                queystoredatagrid.ItemsSource = null;
+                ColumnProfileDataGrid.ItemsSource = null;
                 TableProfileDataGrid.ItemsSource = null;
                 ColumnComment.Text = string.Empty;
                 ColumnDistributionDataGrid.ItemsSource = null;
@@ -611,7 +611,7 @@ namespace NordaRa
             ((IDashboardViewModel)this.DataContext).SelectedDataBase = string.Empty;
             TableList.IsEnabled = false;
             TableList.SelectedIndex = 0;
-            queystoredatagrid.ItemsSource = null;
+            ColumnProfileDataGrid.ItemsSource = null;
             TableProfileDataGrid.ItemsSource = null;
             ColumnComment.Text = string.Empty;
             ColumnDistributionDataGrid.ItemsSource = null;
@@ -626,7 +626,7 @@ namespace NordaRa
          
             this.PopulatTableCombo();
             TableList.SelectedIndex = 0;
-            queystoredatagrid.ItemsSource = null;
+            ColumnProfileDataGrid.ItemsSource = null;
             TableProfileDataGrid.ItemsSource = null;
             ColumnComment.Text = string.Empty;
             ColumnDistributionDataGrid.ItemsSource = null;
@@ -670,8 +670,8 @@ namespace NordaRa
         {
             this.ColumnDistributionDataGrid.ItemsSource = null;
             this.ColumnDistributionDataGrid.IsEnabled = false;
-            this.queystoredatagrid.ItemsSource = null;
-            this.queystoredatagrid.IsEnabled = false;
+            this.ColumnProfileDataGrid.ItemsSource = null;
+            this.ColumnProfileDataGrid.IsEnabled = false;
             this.TableProfileDataGrid.ItemsSource = null;
             this.TableProfileDataGrid.IsEnabled = false;
             this.ValueDistributionCheckBox.IsChecked = false;
@@ -701,7 +701,7 @@ namespace NordaRa
         /// </summary>
         private void ResetProfilingGrid()
         {
-            queystoredatagrid.ItemsSource = null;
+            ColumnProfileDataGrid.ItemsSource = null;
             ColumnComment.Text = string.Empty;
             ColumnDistributionDataGrid.ItemsSource = null;
         }
@@ -817,12 +817,12 @@ namespace NordaRa
         /// </summary>
         private void UpdateProfileInfoToUI()
         {
-            this.queystoredatagrid.ItemsSource = ((IDashboardViewModel)this.DataContext).DataProfilerProperties;
-            this.queystoredatagrid.SelectedIndex = 0;
-            if ((Convert.ToBoolean(ValueDistributionCheckBox.IsChecked)) && (this.queystoredatagrid.ItemsSource != null)
+            this.ColumnProfileDataGrid.ItemsSource = ((IDashboardViewModel)this.DataContext).DataProfilerProperties;
+            this.ColumnProfileDataGrid.SelectedIndex = 0;
+            if ((Convert.ToBoolean(ValueDistributionCheckBox.IsChecked)) && (this.ColumnProfileDataGrid.ItemsSource != null)
                 && (((IDashboardViewModel)this.DataContext).DataProfilerProperties.Count != 0))
             {
-                ColumnDistributionDataGrid.ItemsSource = FetchColumnValueDistribution(((DataProfilerProperties)this.queystoredatagrid.SelectedItem).ColumnName);
+                ColumnDistributionDataGrid.ItemsSource = FetchColumnValueDistribution(((DataProfilerProperties)this.ColumnProfileDataGrid.SelectedItem).ColumnName);
             }
 
             this.ExportButton.IsEnabled = true;
@@ -873,8 +873,8 @@ namespace NordaRa
             ColumnValueDistributionExpander.IsExpanded = true;
             if ((DatabaseList.SelectedIndex > 0) && (TableList.SelectedIndex > 0))
             {
-                if (this.DataContext != null && ((IDashboardViewModel)this.DataContext).ColumnValueDistributionProperties != null && queystoredatagrid.ItemsSource != null
-                    && ((DataProfilerProperties)queystoredatagrid.SelectedItem) != null)
+                if (this.DataContext != null && ((IDashboardViewModel)this.DataContext).ColumnValueDistributionProperties != null && ColumnProfileDataGrid.ItemsSource != null
+                    && ((DataProfilerProperties)ColumnProfileDataGrid.SelectedItem) != null)
                 {
                     if (((IDashboardViewModel)this.DataContext).IncludeProfileColumnValueDistribution
                         && ((IDashboardViewModel)this.DataContext).ColumnValueDistributionProperties.Count > 0)
@@ -883,7 +883,7 @@ namespace NordaRa
                         int distinctColVal = 0;
                         foreach (ColumnValueDistributionProperties colTmp in ((IDashboardViewModel)this.DataContext).ColumnValueDistributionProperties)
                         {
-                            if (colTmp.ColumnName == ((DataProfilerProperties)queystoredatagrid.SelectedItem).ColumnName)
+                            if (colTmp.ColumnName == ((DataProfilerProperties)ColumnProfileDataGrid.SelectedItem).ColumnName)
                             {
                                 if (distinctColVal < 50)
                                 {
@@ -1020,21 +1020,21 @@ namespace NordaRa
             tw.Write("\r\n\r\n");
 
             tw.Write("Columns Profile"); tw.Write("\r\n");
-            for (int i = 0; i < queystoredatagrid.Columns.Count; i++)
+            for (int i = 0; i < ColumnProfileDataGrid.Columns.Count; i++)
             {
-                tw.Write(((TextBlock)queystoredatagrid.Columns[i].Header).Text);
-                if (i != queystoredatagrid.Columns.Count - 1)
+                tw.Write(((TextBlock)ColumnProfileDataGrid.Columns[i].Header).Text);
+                if (i != ColumnProfileDataGrid.Columns.Count - 1)
                 {
                     tw.Write("\t");
                 }
             }
             tw.WriteLine();
-            IEnumerable<DataGridRow> dataGridRows = GetDataGridRows(this.queystoredatagrid);
-            if (queystoredatagrid.ItemsSource != null)
+            IEnumerable<DataGridRow> dataGridRows = GetDataGridRows(this.ColumnProfileDataGrid);
+            if (ColumnProfileDataGrid.ItemsSource != null)
             {
                 foreach (DataGridRow dgrow in dataGridRows)
                 {
-                    foreach (DataGridColumn column in queystoredatagrid.Columns)
+                    foreach (DataGridColumn column in ColumnProfileDataGrid.Columns)
                     {
                         if (column.GetCellContent(dgrow) is TextBlock)
                         {
@@ -1046,7 +1046,7 @@ namespace NordaRa
                     tw.WriteLine();
                 }
             }
-            if (queystoredatagrid.ItemsSource != null)
+            if (ColumnProfileDataGrid.ItemsSource != null)
             {
                 tw.Write("\r\n\r\n");
                 tw.Write("Column Comments");
@@ -1141,7 +1141,7 @@ namespace NordaRa
             LOBCheckBox.IsEnabled = enabled;
             DateCheckBox.IsEnabled = enabled;
             ValueDistributionCheckBox.IsEnabled = enabled;
-            if (queystoredatagrid.ItemsSource == null)
+            if (ColumnProfileDataGrid.ItemsSource == null)
             {
                 ExportButton.IsEnabled = false;
             }
