@@ -93,7 +93,7 @@ namespace NordaRa.Views
             }));
         }
 
-        private void btn_CloseProfileThreshold_Click(object sender, RoutedEventArgs e)
+        private void btn_CloseBrowseServers_Click(object sender, RoutedEventArgs e)
         {
             this.HideDailog();
         }
