@@ -811,10 +811,10 @@ namespace NordaRa.Models
                         sqlConn.Open();
                         try
                         {
-                            var countOfRows = sqlComm.ExecuteScalar();
-                            if (null != countOfRows)
+                            var binaryValue = sqlComm.ExecuteScalar();
+                            if (null != binaryValue)
                             {
-                                var hexString = BitConverter.ToString(countOfRows as byte[]);
+                                var hexString = BitConverter.ToString(binaryValue as byte[]);
                                 returnValue = "0x" + hexString.Replace("-", "");
                             }
                         }
@@ -854,11 +854,11 @@ namespace NordaRa.Models
                     sqlConn.Open();
                     try
                     {
-                        var countOfRows = sqlComm.ExecuteScalar();
+                        var aggregateValue = sqlComm.ExecuteScalar();
 
-                        if (null != countOfRows)
+                        if (null != aggregateValue)
                         {
-                            returnValue = Convert.ToString(countOfRows, CultureInfo.InvariantCulture);
+                            returnValue = Convert.ToString(aggregateValue, CultureInfo.InvariantCulture);
                         }
                     }
                     catch (Exception)

@@ -1129,9 +1129,9 @@ namespace NordaRa.ViewModels
                 return;
             }
             _log.Error(obj.Message, obj.StackTrace, obj);
-            var _iderMessageBox = MelretroAppContainer.ResolveInstance(typeof(IMelretroMessageBox)) as IMelretroMessageBox;
-            if (_iderMessageBox != null)
-                _iderMessageBox.ShowWindow(obj.Message, MelretroMessageBoxIcon.Error);
+            var messageBox = MelretroAppContainer.ResolveInstance(typeof(IMelretroMessageBox)) as IMelretroMessageBox;
+            if (messageBox != null)
+                messageBox.ShowWindow(obj.Message, MelretroMessageBoxIcon.Error);
             if (_connectToServerHandler == null)
                 _connectToServerHandler = MelretroAppContainer.ResolveInstance(typeof(IConnectToServer)) as IConnectToServer;
             _connectToServerHandler.ShowWindow();

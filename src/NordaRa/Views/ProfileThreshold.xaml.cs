@@ -254,10 +254,10 @@ namespace NordaRa.Views
 
         private void NumericOnly(object sender, TextCompositionEventArgs e)
         {
-            e.Handled = IsTextNumeric(e.Text);
+            e.Handled = IsTextNonNumeric(e.Text);
         }
 
-        private static bool IsTextNumeric(string str)
+        private static bool IsTextNonNumeric(string str)
         {
             Regex reg = new Regex("[^0-9]");
             return reg.IsMatch(str);
