@@ -79,47 +79,47 @@ namespace NordaRa.ViewModels
         private bool includeDate = true;
         private bool includeProfileColumnValueDistribution = false;
         private int distinctValueMinimun = 200;
-        private decimal noOfNulls = new decimal(90);
-        private decimal varianceOfOtherDataType = new decimal(2);
-        private decimal noOfRecOfThreshold = new decimal(50);
+        private decimal noOfNulls = 90m;
+        private decimal varianceOfOtherDataType = 2m;
+        private decimal noOfRecOfThreshold = 50m;
 
         #region Thresholds
 
         // Thresholds
-        private decimal charValue = new decimal(80);
-        private decimal varcharValue = new decimal(80);
-        private decimal ncharValue = new decimal(80);
-        private decimal nvarcharValue = new decimal(80);
-        private decimal bitValue = new decimal(80);
-        private decimal binaryValue = new decimal(80);
-        private decimal varbinaryValue = new decimal(80);
+        private decimal charValue = 80m;
+        private decimal varcharValue = 80m;
+        private decimal ncharValue = 80m;
+        private decimal nvarcharValue = 80m;
+        private decimal bitValue = 80m;
+        private decimal binaryValue = 80m;
+        private decimal varbinaryValue = 80m;
 
-        private decimal varcharMaxValue = new decimal(80);
-        private decimal textValue = new decimal(80);
+        private decimal varcharMaxValue = 80m;
+        private decimal textValue = 80m;
 
-        private decimal nvarcharMaxValue = new decimal(80);
-        private decimal ntextValue = new decimal(80);
+        private decimal nvarcharMaxValue = 80m;
+        private decimal ntextValue = 80m;
 
-        private decimal varbinaryMaxValue = new decimal(80);
-        private decimal imageValue = new decimal(80);
+        private decimal varbinaryMaxValue = 80m;
+        private decimal imageValue = 80m;
 
-        private decimal xmlValue = new decimal(80);
-        private decimal tinyIntValue = new decimal(80);
-        private decimal smallIntValue = new decimal(80);
-        private decimal intValue = new decimal(80);
-        private decimal bigIntValue = new decimal(80);
-        private decimal decimalOrNumericValue = new decimal(80);
-        private decimal numericValue = new decimal(80);
-        private decimal smallMoneyValue = new decimal(80);
-        private decimal moneyValue = new decimal(80);
-        private decimal floatValue = new decimal(80);
-        private decimal realValue = new decimal(80);
-        private decimal dateTimeValue = new decimal(80);
-        private decimal dateTime2Value = new decimal(80);
-        private decimal smallDateTimeValue = new decimal(80);
-        private decimal dateValue = new decimal(80);
-        private decimal timeValue = new decimal(80);
-        private decimal dateTimeOffSetValue = new decimal(80);
+        private decimal xmlValue = 80m;
+        private decimal tinyIntValue = 80m;
+        private decimal smallIntValue = 80m;
+        private decimal intValue = 80m;
+        private decimal bigIntValue = 80m;
+        private decimal decimalOrNumericValue = 80m;
+        private decimal numericValue = 80m;
+        private decimal smallMoneyValue = 80m;
+        private decimal moneyValue = 80m;
+        private decimal floatValue = 80m;
+        private decimal realValue = 80m;
+        private decimal dateTimeValue = 80m;
+        private decimal dateTime2Value = 80m;
+        private decimal smallDateTimeValue = 80m;
+        private decimal dateValue = 80m;
+        private decimal timeValue = 80m;
+        private decimal dateTimeOffSetValue = 80m;
 
         #endregion
 
@@ -928,7 +928,7 @@ namespace NordaRa.ViewModels
 
                 DataProfilerProperties = new ObservableCollection<DataProfilerProperties>(_dashboardModel.FetchColumnProfile(selectedDataBase, tableSchema, selectedTable, Convert.ToInt16(IncludeText),
                         Convert.ToInt16(IncludeNumeric), Convert.ToInt16(IncludeDate), Convert.ToInt16(IncludeLargeObjects), DistinctValueMinimun, NoOfRecOfThreshold, noOfNulls, varianceOfOtherDataType,
-                        tinyIntValue, smallIntValue, intValue, bigIntValue, realValue, floatValue, moneyValue, smallMoneyValue, smallDateTimeValue, dateTimeValue, new decimal(80), dateValue, dateTime2Value,
+                        tinyIntValue, smallIntValue, intValue, bigIntValue, realValue, floatValue, moneyValue, smallMoneyValue, smallDateTimeValue, dateTimeValue, 80m, dateValue, dateTime2Value,
                         decimalOrNumericValue, numericValue, charValue, varcharValue, ncharValue, nvarcharValue, binaryValue, varbinaryValue, xmlValue, profilingStatus,
                         Convert.ToInt16(IncludeProfileColumnValueDistribution), varcharMaxValue, nvarcharMaxValue, varbinaryMaxValue, textValue, ntextValue, timeValue));
 

@@ -794,14 +794,14 @@ namespace NordaRa
             ResetProfilingGrid();
 
             if (((DashboardViewModel)this.DataContext).TableProfileProperties.Count > 0
-                && (0).ToString() == ((DashboardViewModel)this.DataContext).TableProfileProperties[0].NoOfProfiledColumns)
+                && "0" == ((DashboardViewModel)this.DataContext).TableProfileProperties[0].NoOfProfiledColumns)
             {
                 ProgressDialogBox pgBoxObj = MelretroAppContainer.ResolveInstance(typeof(ProgressDialogBox)) as ProgressDialogBox;
                 pgBoxObj.Show((DashboardViewModel)this.DataContext, true, string.Empty, false, null, ProgressDialogBox.Views.NoProfiledColumns);
                 ExportButton.IsEnabled = false;
             }
             else if (((DashboardViewModel)this.DataContext).TableProfileProperties.Count > 0
-                && (0).ToString() == ((DashboardViewModel)this.DataContext).TableProfileProperties[0].NoOfRows)
+                && "0" == ((DashboardViewModel)this.DataContext).TableProfileProperties[0].NoOfRows)
             {
                 ProgressDialogBox pgBox = MelretroAppContainer.ResolveInstance(typeof(ProgressDialogBox)) as ProgressDialogBox;
                 pgBox.Show((DashboardViewModel)this.DataContext, true, string.Empty, false, null, ProgressDialogBox.Views.NoRowMessage);

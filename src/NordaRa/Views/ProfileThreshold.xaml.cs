@@ -339,7 +339,7 @@ namespace NordaRa.Views
                 else
                 {
                     int value;
-                    if (!int.TryParse(txtValue.Trim(), out value) || value > int.Parse("100"))
+                    if (!int.TryParse(txtValue.Trim(), out value) || value > 100)
                     {
                         flag = false;
                     }
