@@ -58,10 +58,10 @@ namespace NordaRa.Models
                 {
                     SqlConnectionStringBuilder builder = new SqlConnectionStringBuilder();
                     hostName = hostName.Split(' ')[0];
-                    builder.DataSource = (hostName);
+                    builder.DataSource = hostName;
                     builder.UserID = userName;
                     builder.Password = password;
-                    builder.IntegratedSecurity = authType == AuthenticationType.Windows ? true : false;
+                    builder.IntegratedSecurity = authType == AuthenticationType.Windows;
                     string connstring = builder.ToString();
 
                     //Create Sql connection object with connect to server parameters
@@ -154,8 +154,8 @@ namespace NordaRa.Models
                         //Prepare the connection string required for sql connection.
                         SqlConnectionStringBuilder builder = new SqlConnectionStringBuilder();
                         selectedServer = selectedServer.Split(' ')[0];
-                        builder.DataSource = (selectedServer);
-                        builder.IntegratedSecurity = authType == AuthenticationType.Windows ? true : false;
+                        builder.DataSource = selectedServer;
+                        builder.IntegratedSecurity = authType == AuthenticationType.Windows;
                         string connstring = builder.ToString();
                         //Create sql connection object
                         using (SqlConnection conn = new SqlConnection(connstring))

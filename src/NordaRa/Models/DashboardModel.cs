@@ -79,8 +79,7 @@ namespace NordaRa.Models
         {
             SqlConnectionStringBuilder sqlConnString = new SqlConnectionStringBuilder(ConnectionString());
             sqlConnString.InitialCatalog = dataBase ?? string.Empty;
-            string strConnectionString = sqlConnString.ToString();
-            return strConnectionString;
+            return sqlConnString.ToString();
         }
 
         /// <summary>
@@ -123,7 +122,6 @@ namespace NordaRa.Models
         {
             string profiledColumnCount = string.Empty;
 
-            List<TableProfileProperties> lstTableProfile = new List<TableProfileProperties>();
             string readSelectContent = string.Empty;
 
 
@@ -143,7 +141,7 @@ namespace NordaRa.Models
                     readSelectContent = readSelectContent.Replace("__tableNameWithSchema__", "'" + EscapeLiteral(tableSchema + "." + tableName) + "'");
                     readSelectContent = readSelectContent.Replace("__dataBase__", "'" + EscapeLiteral(dataBase) + "'");
                     readSelectContent = readSelectContent.Replace("__tableName__", "'" + EscapeLiteral(tableName) + "'");
-                    readSelectContent = readSelectContent.Replace("__chkText__", chktext.ToString());
+                    readSelectContent = readSelectContent.Replace("__chkText__", chktext);
                     readSelectContent = readSelectContent.Replace("__chkDate__", chkDate);
                     readSelectContent = readSelectContent.Replace("__chkNumeric__", chkNumeric);
                     readSelectContent = readSelectContent.Replace("__chkLob__", chkLOJ);
@@ -157,7 +155,6 @@ namespace NordaRa.Models
                     SqlDataAdapter daDb = new SqlDataAdapter(cmdDB);
                     daDb.Fill(dataSet, "Database");
 
-                    TableProfileProperties tablePropObj = new TableProfileProperties();
                     if (dataSet.Tables[0].Rows.Count > 0)
                     {
                         profiledColumnCount = dataSet.Tables[0].Rows[0]["profiledColumnCount"].ToString();
@@ -204,7 +201,6 @@ namespace NordaRa.Models
                     cmdDB.Connection = conn;
                     cmdDB.CommandTimeout = 0;
                     SqlDataAdapter daDb = new SqlDataAdapter(cmdDB);
-                    DataSet dataSet = new DataSet();
                     daDb.Fill(dtDatabases);
                     _log.Error("The user have permission to perform Profiling");
                 }
@@ -371,7 +367,6 @@ namespace NordaRa.Models
                 Utility.ReadResourceFile("DataProfiling.sql", ref readSelectContent);
 
 
-                string tableName = string.Empty;
                 StringBuilder strQry = new StringBuilder();
 
                 DataSet dataSet = new DataSet();
@@ -713,10 +708,9 @@ namespace NordaRa.Models
             string thousandPart = null;
             string decPoint = string.Empty;
             string[] splitter = null;
-            string data = value;
-            if (data.Contains("."))
+            if (value.Contains("."))
             {
-                splitter = data.Split('.');
+                splitter = value.Split('.');
                 thousandPart = splitter[0];
                 decPoint = splitter[1];
             }
@@ -888,7 +882,6 @@ namespace NordaRa.Models
                     cmdDB.Connection = conn;
                     cmdDB.CommandTimeout = 0;
                     SqlDataAdapter daDb = new SqlDataAdapter(cmdDB);
-                    DataSet dataSet = new DataSet();
                     daDb.Fill(dtDatabases);
                     _log.Info("Exit Fetch Dtabases from Server");
                 }
@@ -914,7 +907,7 @@ namespace NordaRa.Models
 
             try
             {
-                sBQuery.Append(string.Format("SELECT * FROM INFORMATION_SCHEMA.TABLES WHERE TABLE_TYPE = 'BASE TABLE' order by table_schema,table_name"));
+                sBQuery.Append("SELECT * FROM INFORMATION_SCHEMA.TABLES WHERE TABLE_TYPE = 'BASE TABLE' order by table_schema,table_name");
 
                 using (SqlConnection conn = new SqlConnection(ConnectionStringEx(dataBase)))
                 {
@@ -922,7 +915,6 @@ namespace NordaRa.Models
                     using (SqlCommand sqlComm = new SqlCommand(sBQuery.ToString(), conn))
                     {
                         SqlDataAdapter daDb = new SqlDataAdapter(sqlComm);
-                        DataSet dataSet = new DataSet();
                         daDb.Fill(dtPopulatedTables);
                     }
                 }

@@ -486,7 +486,7 @@ namespace NordaRa
         {
             if (!this.IsLoaded) return;
 
-            bool b = TableList.SelectedIndex > 0 ? true : false;
+            bool b = TableList.SelectedIndex > 0;
 
             ProfileButton.IsEnabled = b;
 
@@ -509,8 +509,8 @@ namespace NordaRa
                 ((IDashboardViewModel)this.DataContext).SelectedTableWithSchema = TableList.SelectedItem.ToString();
                 string[] tableNames = ((IDashboardViewModel)this.DataContext).SelectedTableWithSchema.Split(new[] { '.' }, 2);
 
-                ((IDashboardViewModel)this.DataContext).TableSchema = tableNames[0].ToString();
-                ((IDashboardViewModel)this.DataContext).SelectedTable = tableNames[1].ToString();
+                ((IDashboardViewModel)this.DataContext).TableSchema = tableNames[0];
+                ((IDashboardViewModel)this.DataContext).SelectedTable = tableNames[1];
                 ((IDashboardViewModel)this.DataContext).FetchTableProfile();
 
                 ObservableCollection<TableProfileProperties> tableprofileproperties = ((IDashboardViewModel)this.DataContext).TableProfileProperties;
