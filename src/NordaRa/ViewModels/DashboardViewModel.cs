@@ -1033,7 +1033,7 @@ namespace NordaRa.ViewModels
             }
         }
 
-        public bool _isServerAdded { get; set; }
+        public bool IsServerAdded { get; set; }
 
         private void OnConnetionComplete(HostInformation connectionStatus)
         {
@@ -1100,7 +1100,7 @@ namespace NordaRa.ViewModels
                 ApplyChangeStatus = String.Empty;
                 StatusText = "The action 'Add Server' was completed successfully.";
 
-                _isServerAdded = true;
+                IsServerAdded = true;
             }
             else
             {
@@ -1263,7 +1263,7 @@ namespace NordaRa.ViewModels
                 StatusText = string.Empty;
                 ExecuteCommandStatus = string.Empty;
                 ApplyChangeStatus = string.Empty;
-                _isServerAdded = true;
+                IsServerAdded = true;
                 if (_hostInformation.ConnectionParameters.IsAutoConnected && !_isConnectInProgress)
                 {
                     IConnectToServerViewModel connectvm = MelretroAppContainer.ResolveInstance(typeof(IConnectToServerViewModel)) as IConnectToServerViewModel;
@@ -1317,9 +1317,9 @@ namespace NordaRa.ViewModels
                 }
                 ServerConnectionStatus = _hostInformation.ConnectionParameters.ServerName;
                 _hostInformation.LastConnectedServer = _hostInformation.ConnectionParameters;
-                if (!_isServerAdded)
+                if (!IsServerAdded)
                     StatusText = string.Empty;
-                _isServerAdded = false;
+                IsServerAdded = false;
                 AsyncRelayCommand launchServer = new AsyncRelayCommand(new Action<object>(StartUpdatingUI), null, new Action<object>((x) => OnUpdaeUICompleted()), new Action<Exception>(OnAnyError), null);
                 launchServer.Execute(null);
             }

@@ -21,7 +21,7 @@ namespace NordaRa.Interfaces.ViewModels
         ObservableCollection<TableProfileProperties> TableProfileProperties { get; set; }
         bool IsRefreshGoingOn { get; set; }
         bool IsDraged { get; set; }
-        bool _isServerAdded { get; set; }
+        bool IsServerAdded { get; set; }
         string StatusText { get; set; }
         string ExecuteCommandStatus { get; set; }
         string ApplyChangeStatus { get; set; }
